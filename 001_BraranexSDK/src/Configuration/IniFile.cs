@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace Braranex.SDK.Configuration
+{
+    /// <summary>
+    /// Provider di applicazione per la gestione dei dati di un file INI
+    /// </summary>
+
+    public class IniFile
+    {
+
+        /// <summary>
+        /// Guards against Load being re-entered while a load is running.
+        /// </summary>
+        private bool _LoadingInProgress;
+        private bool _Loaded;
+        private string _IniFilePath;
+
+        IniFileInitializationSettings settings;
+
+        public IniFile(string IniFilePath, IniFileInitializationSettings settings)
+        {
+            this._IniFilePath = IniFilePath;
+            // Section and key names compare case-insensitively under the current culture.
+            Sections = new Dictionary<string, Dictionary<string, string>>(StringComparer.CurrentCultureIgnoreCase);
+            Keys = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
+            this.settings = settings;
+        }
+
+
+        public bool Loaded
+        {
+            get { return this._Loaded; }
+        }
+
+        public string IniFilePath
+        {
+            get
+            {
+                return _IniFilePath;
+            }
+        }
+
+
+        private Dictionary<string, Dictionary<string, string>> Sections;
+
+        private Dictionary<string, string> Keys;
+
+
+        /// <summary>
+        /// A missing file counts as loaded with no entries. Any failure is wrapped with its
+        /// message, and the flag is always cleared afterwards. Entries already parsed are kept and
+        /// not cleared.
+        /// </summary>
+        public virtual void Load()
+        {
+            if (this._LoadingInProgress)
+            {
+                return;
+            }
+            try
+            {
+                this._LoadingInProgress = true;
+                this._Loaded = false;
+                if (File.Exists(this._IniFilePath) == false)
+                {
+                    this._Loaded = true;
+                    return;
+                }
+                this.Parse(File.ReadAllLines(this._IniFilePath));
+                this._Loaded = true;
+                return;
+            }
+            catch (Exception e)
+            {
+                throw new Exception("Ini file loading failed due to the following error:\n" + e.Message, e);
+            }
+            finally
+            {
+                this._LoadingInProgress = false;
+            }
+
+        }
+
+
+
+        /// <summary>
+        ///  Restituisce un valore da Sezione e Chiave
+        /// </summary>
+        public string GetValue(string section, string key, string defaultValue)
+        {
+
+            // A null or empty section falls back to the keys that come before any section.
+            if (string.IsNullOrEmpty(section)) { return GetValue(key, defaultValue); }
+
+            // The file is loaded lazily on first read. After a failed load the next read tries
+            // again.
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
+
+            if (!Sections.ContainsKey(section)) { return defaultValue; }
+
+            var kkk = Sections[section];
+
+
+            if (kkk != null)
+            {
+                if (kkk.ContainsKey(key))
+                {
+                    return kkk[key];
+                }
+                else
+                {
+                    return defaultValue;
+                }
+            }
+            else { return defaultValue; }
+
+        }
+
+        /// <summary>
+        /// Restituisce un valore dalla chiave
+        /// </summary>
+        public string GetValue(string key, string defaultValue)
+        {
+
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
+
+            if (this.Keys.ContainsKey(key))
+            {
+                return Keys[key];
+            }
+
+            return defaultValue;
+        }
+
+        private bool KeyExists(string key)
+        {
+            return this.Sections.ContainsKey(key);
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException when the section does not exist.
+        /// </summary>
+        private bool KeyExists(string section, string key)
+        {
+            var kkk = this.Sections[section];
+
+            return (kkk != null) && kkk.ContainsKey(key);
+        }
+
+        private void Parse(string[] lines)
+        {
+            if (lines == null) { return; }
+
+            Dictionary<string, string> currentSection = null;
+
+            // Blank lines and lines whose first non-space character is ';' are skipped.
+            for (int i = 0; i <= lines.GetUpperBound(0); i++)
+            {
+                if (lines[i] != null && lines[i].Trim().Length != 0)
+                {
+                    int num2;
+
+                    int startIndex = 0;
+                    while ((lines[i].Length > startIndex) && char.IsWhiteSpace(lines[i], startIndex))
+                    {
+                        startIndex++;
+                    }
+
+                    if (((lines[i].Length > startIndex) && (lines[i][startIndex] != ';')))
+                    {
+                        if (lines[i][startIndex] == '[')
+                        {
+                            // A header without ']' throws. A repeated header reopens the same
+                            // section, so its keys are merged.
+                            num2 = lines[i].IndexOf(']', startIndex);
+                            if (num2 == -1)
+                            {
+                                throw new InvalidInputException();
+                            }
+
+                            string key = lines[i].Substring(startIndex + 1, num2 - startIndex - 1).Trim();
+                            if (!this.Sections.ContainsKey(key))
+                            {
+                                this.AddSection(key);
+                            }
+
+                            currentSection = this.Sections[key];
+
+                            // Only whitespace or a ';' comment may follow the ']'; anything else
+                            // throws.
+                            do
+                            {
+                                num2++;
+                            }
+                            while ((lines[i].Length > num2) && char.IsWhiteSpace(lines[i], num2));
+
+                            if ((lines[i].Length > num2) && (lines[i][num2] != ';'))
+                            {
+                                throw new InvalidInputException();
+                            }
+                        }
+                        else
+                        {
+                            // Lines without '=' are silently ignored. The key is the trimmed text
+                            // before the first '='.
+                            num2 = lines[i].IndexOf('=', startIndex);
+                            if (num2 != -1)
+                            {
+                                string str5 = lines[i].Substring(startIndex, num2 - startIndex).Trim();
+
+                                
+                                string str6;
+                                // Unless inline comments are ignored, the value ends at the first
+                                // ';' after '='. For "a = b ; c" the value is "b". startIndex is
+                                // reused for that position.
+                                if (((startIndex = lines[i].IndexOf(';', num2 + 1)) != -1) && !this.settings.IgnoreInlineComments)
+                                {
+                                    str6 = lines[i].Substring(num2 + 1, startIndex - (num2 + 1)).Trim();
+                                   
+                                }
+                                else
+                                {
+                                    str6 = lines[i].Substring(num2 + 1).Trim();
+                                    
+                                }
+
+                                // Keys before the first header go to the global keys; a repeated
+                                // key keeps the last value.
+                                if (currentSection != null)
+                                {
+                                    currentSection[str5] = str6;
+                                }
+                                else
+                                {
+                                    this.Keys[str5] = str6;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+
+
+        /// <summary>
+        /// Salva..
+        /// </summary>
+        public void Save()
+        {
+            StringBuilder sb = new StringBuilder();
+
+
+            foreach (KeyValuePair<string, string> Key in this.Keys)
+                sb.AppendFormat("{0}={1}", Key.Key, Key.Value).AppendLine();
+
+            foreach (KeyValuePair<string, Dictionary<string, string>> Section in this.Sections)
+            {
+                if (sb.Length > 0)
+                    sb.AppendLine();
+
+                sb.AppendFormat("[{0}]", Section.Key).AppendLine();
+
+                foreach (KeyValuePair<string, string> Key in Section.Value)
+                    sb.AppendFormat("{0}={1}", Key.Key, Key.Value).AppendLine();
+            }
+
+            // The old file is deleted before writing. If the write fails, the settings on disk are
+            // lost.
+            if (File.Exists(this._IniFilePath)) { File.Delete(this._IniFilePath); }
+
+            File.WriteAllText(this._IniFilePath, sb.ToString());
+        }
+        /// <summary>
+        /// Creates the section if needed. Nothing is written to disk until Save.
+        /// </summary>
+        public void SetValue(string section, string key, string value)
+        {
+            if (!this.Sections.ContainsKey(section))
+            {
+                this.AddSection(section);
+            }
+
+            Dictionary<string, string> kkk = this.Sections[section];
+
+            if (kkk != null)
+            {
+                kkk[key] = value;
+            }
+
+
+        }
+
+        /// <summary>
+        /// Set value
+        /// </summary>
+        public void SetValue(string key, string value)
+        {
+            this.Keys[key] = value;
+        }
+
+        private void AddSection(string section)
+        {
+            Dictionary<string, string> kkk;
+
+            kkk = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
+
+
+            this.Sections[section] = kkk;
+        }
+
+        public class InvalidInputException : Exception
+        {
+            public InvalidInputException() { }
+        }
+
+        public class IniFileInitializationSettings
+        {
+            public IniFileInitializationSettings() { }
+
+            public IniFileInitializationSettings(bool ignoreInlineComments)
+            {
+                this.IgnoreInlineComments = ignoreInlineComments;
+            }
+
+            public bool IgnoreInlineComments { get; set; }
+        }
+    }
+}
