@@ -1,8 +1,82 @@
 using Braranex.SDK.Collections;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace Braranex.SDK.Abal
 {
+    /// <summary>
+    /// Represent one document described by an STX file.
+    /// </summary>
+    public class StxDocumentInfo
+    {
+        #region Fields #################################################################
+
+        /// <summary>
+        /// Output path of the document.
+        /// </summary>
+        string _documentPath;
+        /// <summary>
+        /// Raw lines of the document packet.
+        /// </summary>
+        List<string> _rawData;
+
+        #endregion #####################################################################
+
+        #region Properties #############################################################
+
+        /// <summary>
+        /// Returns the output path of the document.
+        /// </summary>
+        public string DocumentPath { get { return _documentPath; } }
+        /// <summary>
+        /// Gets or sets the print id, read from the @PIDX tag.
+        /// </summary>
+        public uint PrintID { get; set; }
+        /// <summary>
+        /// Gets or sets the archiviation id, read from the @MPDX tag.
+        /// </summary>
+        public uint ArchiviationID { get; set; }
+        /// <summary>
+        /// Gets or sets the delivery channel of the document.
+        /// </summary>
+        public DeliveryModes DeliveryMode { get; set; }
+        /// <summary>
+        /// Gets or sets the document layout.
+        /// </summary>
+        public StxDocumentLayoutTypes LayoutType { get; set; }
+        /// <summary>
+        /// Gets or sets the mail details; null when the document is not delivered.
+        /// </summary>
+        public StxMailInfo Mail { get; set; }
+        /// <summary>
+        /// Gets or sets the fax details; null when none was given.
+        /// </summary>
+        public StxFaxInfo Fax { get; set; }
+        /// <summary>
+        /// Returns the raw lines of the document packet.
+        /// </summary>
+        public IEnumerable<string> RawData { get { return _rawData; } }
+
+        #endregion #####################################################################
+
+        /// <summary>
+        /// Construct a new document whose output path is <paramref name="documentPath"/>.
+        /// </summary>
+        public StxDocumentInfo(string documentPath)
+        {
+            _documentPath = documentPath;
+            _rawData = new List<string>();
+        }
+
+        /// <summary>
+        /// Sets the raw lines of the document packet.
+        /// </summary>
+        public void SetRawData(List<string> rawData)
+        {
+            _rawData = rawData;
+        }
+    }
+
     /// <summary>
     /// Document highlights flags.
     /// </summary>

@@ -774,4 +774,19 @@ namespace Braranex.SDK.Abal
             Attachments = new List<string>();
         }
     }
+
+    /// <summary>
+    /// Represent fax STX document informations
+    /// </summary>
+    public class StxFaxInfo
+    {
+        /// <summary>
+        /// Gets or sets the fax recipient, read from the @FAXD tag.
+        /// </summary>
+        public string Recipient { get; set; }
+        /// <summary>
+        /// Gets or sets the fax number, read from the @FAXN tag.
+        /// </summary>
+        public string FaxNumber { get; set; }
+    }
 }

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Braranex.SDK.Dynamic.Model
+{
+    /// <summary>
+    /// Describes an entity object to data binding, so a grid can edit its public properties
+    /// through one <c>GetSetInvoker</c> each.
+    /// </summary>
+    public class EntityBridge : System.ComponentModel.ICustomTypeDescriptor
+    {
+        private Dictionary<string, GetSetInvoker> _invokers = new Dictionary<string, GetSetInvoker>();
+
+        /// <summary>
+        /// Builds an invoker for every public instance property of the entity's runtime type.
+        /// </summary>
+        public EntityBridge(object entity)
+        {
+            foreach (PropertyInfo property in entity.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.GetIndexParameters().Length == 0 && !_invokers.ContainsKey(property.Name))
+                {
+                    _invokers.Add(property.Name, new GetSetInvoker(entity, property.Name));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the invoker of the property <paramref name="propertyName"/>.
+        /// </summary>
+        public IGetSetInvoker this[string propertyName]
+        {
+            get { return _invokers[propertyName]; }
+        }
+
+        public System.ComponentModel.AttributeCollection GetAttributes()
+        {
+            return System.ComponentModel.TypeDescriptor.GetAttributes(this, true);
+        }
+
+        public string GetClassName()
+        {
+            return System.ComponentModel.TypeDescriptor.GetClassName(this, true);
+        }
+
+        public string GetComponentName()
+        {
+            return System.ComponentModel.TypeDescriptor.GetComponentName(this, true);
+        }
+
+        public System.ComponentModel.TypeConverter GetConverter()
+        {
+            return System.ComponentModel.TypeDescriptor.GetConverter(this, true);
+        }
+
+        public System.ComponentModel.EventDescriptor GetDefaultEvent()
+        {
+            return System.ComponentModel.TypeDescriptor.GetDefaultEvent(this, true);
+        }
+
+        public System.ComponentModel.PropertyDescriptor GetDefaultProperty()
+        {
+            return System.ComponentModel.TypeDescriptor.GetDefaultProperty(this, true);
+        }
+
+        public object GetEditor(Type editorBaseType)
+        {
+            return System.ComponentModel.TypeDescriptor.GetEditor(this, editorBaseType, true);
+        }
+
+        public System.ComponentModel.EventDescriptorCollection GetEvents(Attribute[] attributes)
+        {
+            return System.ComponentModel.TypeDescriptor.GetEvents(this, attributes, true);
+        }
+
+        public System.ComponentModel.EventDescriptorCollection GetEvents()
+        {
+            return System.ComponentModel.TypeDescriptor.GetEvents(this, true);
+        }
+
+        /// <summary>
+        /// One descriptor per bridged property; the attribute filter is ignored.
+        /// </summary>
+        public System.ComponentModel.PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            return new System.ComponentModel.PropertyDescriptorCollection(
+                _invokers.Keys.Select(name => new EntityBridgePropertyDescription(name)).ToArray());
+        }
+
+        public System.ComponentModel.PropertyDescriptorCollection GetProperties()
+        {
+            return this.GetProperties(null);
+        }
+
+        /// <summary>
+        /// Descriptors read and write through the bridge, so the owner of every property is the
+        /// bridge itself.
+        /// </summary>
+        public object GetPropertyOwner(System.ComponentModel.PropertyDescriptor pd)
+        {
+            return this;
+        }
+    }
+}
