@@ -4,7 +4,6 @@ namespace Braranex.SDK.Logging.Legacy {
     using System.Linq;
     using System.Text;
     using System.IO;
-    using Braranex.SDK.Logging.Interfaces;
     using Braranex.SDK.CommonsUtils;
     using System.Reflection;
     using System.Diagnostics;
