@@ -1,4 +1,5 @@
 using System;
+using Braranex.SDK.Tracing;
 
 namespace Braranex.SDK.Logging
 {
@@ -8,35 +9,20 @@ namespace Braranex.SDK.Logging
     /// </summary>
     public abstract class FileLogAppenderSettings
     {
-        /// <summary>
-        /// Default date format of the log rows.
-        /// </summary>
-        internal const string DEFAULT__LOG_DATE_FORMAT = @"yyyy\-MM\-dd";
-
-        /// <summary>
-        /// Default time format of the log rows.
-        /// </summary>
-        internal const string DEFAULT__LOG_TIME_FORMAT = @"HH\:mm\:ss\.fff";
-
-        /// <summary>
-        /// Default maximum size of a log file. 50Mb
-        /// </summary>
-        internal const long DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES = 50 * 1024 * 1024;
-
         protected FileLogAppenderSettings(string baseLogsDirectoryPath, string fileNameWithoutExtension, string fileExtension)
         {
             BaseLogsDirectoryPath = baseLogsDirectoryPath;
             FileNameWithoutExtension = fileNameWithoutExtension;
             FileExtension = fileExtension;
-            MaximumFileSizeInBytes = DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES;
+            MaximumFileSizeInBytes = XmlFilesTracingAppenderSettings.DEFAULT__MAXIMUM_FILE_SIZE_IN_BYTES;
             WriteLID = true;
             WriteDate = true;
             WriteTime = true;
             WriteSeverity = true;
             WriteUsername = true;
             WriteHostname = true;
-            LogDateFormat = DEFAULT__LOG_DATE_FORMAT;
-            LogTimeFormat = DEFAULT__LOG_TIME_FORMAT;
+            LogDateFormat = XmlFilesTracingAppenderSettings.DEFAULT__TRACE_DATE_FORMAT;
+            LogTimeFormat = XmlFilesTracingAppenderSettings.DEFAULT__TRACE_TIME_FORMAT;
         }
 
         /// <summary>
