@@ -1,5 +1,4 @@
 using System;
-using Braranex.SDK.Utilities;
 
 namespace Braranex.SDK.Styles.CSS
 {
