@@ -261,8 +261,8 @@ namespace Braranex.SDK.SystemInformations
         {
             if (printerName == null)
                 throw new ArgumentException("Parameter cannot be empty", "printerName");
-            if (printerName == null)
-                throw new ArgumentException("Parameter cannot be empty", "printerName");
+            if (newPrinterName == null)
+                throw new ArgumentException("Parameter cannot be empty", "newPrinterName");
 
             ConnectionOptions connOption = new ConnectionOptions();
             connOption.EnablePrivileges = true;
