@@ -9,7 +9,7 @@ namespace Braranex.SDK.Dynamic.Model
     /// Describes an entity object to data binding, so a grid can edit its public properties
     /// through one <c>GetSetInvoker</c> each.
     /// </summary>
-    public class EntityBridge : System.ComponentModel.ICustomTypeDescriptor
+    public class EntityBridge : System.ComponentModel.CustomTypeDescriptor
     {
         private Dictionary<string, GetSetInvoker> _invokers = new Dictionary<string, GetSetInvoker>();
 
@@ -35,61 +35,16 @@ namespace Braranex.SDK.Dynamic.Model
             get { return _invokers[propertyName]; }
         }
 
-        public System.ComponentModel.AttributeCollection GetAttributes()
-        {
-            return System.ComponentModel.TypeDescriptor.GetAttributes(this, true);
-        }
-
-        public string GetClassName()
-        {
-            return System.ComponentModel.TypeDescriptor.GetClassName(this, true);
-        }
-
-        public string GetComponentName()
-        {
-            return System.ComponentModel.TypeDescriptor.GetComponentName(this, true);
-        }
-
-        public System.ComponentModel.TypeConverter GetConverter()
-        {
-            return System.ComponentModel.TypeDescriptor.GetConverter(this, true);
-        }
-
-        public System.ComponentModel.EventDescriptor GetDefaultEvent()
-        {
-            return System.ComponentModel.TypeDescriptor.GetDefaultEvent(this, true);
-        }
-
-        public System.ComponentModel.PropertyDescriptor GetDefaultProperty()
-        {
-            return System.ComponentModel.TypeDescriptor.GetDefaultProperty(this, true);
-        }
-
-        public object GetEditor(Type editorBaseType)
-        {
-            return System.ComponentModel.TypeDescriptor.GetEditor(this, editorBaseType, true);
-        }
-
-        public System.ComponentModel.EventDescriptorCollection GetEvents(Attribute[] attributes)
-        {
-            return System.ComponentModel.TypeDescriptor.GetEvents(this, attributes, true);
-        }
-
-        public System.ComponentModel.EventDescriptorCollection GetEvents()
-        {
-            return System.ComponentModel.TypeDescriptor.GetEvents(this, true);
-        }
-
         /// <summary>
         /// One descriptor per bridged property; the attribute filter is ignored.
         /// </summary>
-        public System.ComponentModel.PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties(Attribute[] attributes)
         {
             return new System.ComponentModel.PropertyDescriptorCollection(
                 _invokers.Keys.Select(name => new EntityBridgePropertyDescription(name)).ToArray());
         }
 
-        public System.ComponentModel.PropertyDescriptorCollection GetProperties()
+        public override System.ComponentModel.PropertyDescriptorCollection GetProperties()
         {
             return this.GetProperties(null);
         }
@@ -98,7 +53,7 @@ namespace Braranex.SDK.Dynamic.Model
         /// Descriptors read and write through the bridge, so the owner of every property is the
         /// bridge itself.
         /// </summary>
-        public object GetPropertyOwner(System.ComponentModel.PropertyDescriptor pd)
+        public override object GetPropertyOwner(System.ComponentModel.PropertyDescriptor pd)
         {
             return this;
         }
