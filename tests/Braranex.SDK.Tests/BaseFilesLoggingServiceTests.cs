@@ -88,6 +88,24 @@ namespace Braranex.SDK.Tests
         }
 
         [Fact]
+        public void SizeRollingArchivesWithoutTheQueue()
+        {
+            using (var dir = new TempDirectory())
+            {
+                var settings = Settings(dir);
+                settings.DoNotUseQueue = true;
+                settings.MaximumFileSize = "20b";
+                var service = new PlainFilesLoggingService(settings);
+                service.AppendInfo("0123456789");
+                service.AppendInfo("abcdefghij");
+                service.AppendInfo("last");
+
+                Assert.Equal(new[] { "HEADER", "0123456789", "abcdefghij" }, Lines(dir, "log^1.log"));
+                Assert.Equal(new[] { "HEADER", "last" }, Lines(dir, "log.log"));
+            }
+        }
+
+        [Fact]
         public void DateRollingNamesFilesAfterThePeriod()
         {
             using (var dir = new TempDirectory())

@@ -79,9 +79,10 @@ namespace Braranex.SDK.Logging
             }
 
             _logger.MaximumKilobytes = maximumKilobytes;
+            _maximumKilobytes = maximumKilobytes;
             // The overflow policy is applied after the size, and retentionDays only takes effect
             // with OverwriteOlder.
-            _logger.ModifyOverflowPolicy(overflowActionPolicy, retentionDays);
+            this.ModifyOverflowPolicy(overflowActionPolicy, retentionDays);
         }
 
 
@@ -93,6 +94,8 @@ namespace Braranex.SDK.Logging
         public void ModifyOverflowPolicy(OverflowAction overflowPolicyAction, int retentionDays)
         {
             _logger.ModifyOverflowPolicy(overflowPolicyAction, retentionDays);
+            _overflowActionPolicy = overflowPolicyAction;
+            _retentionDays = retentionDays;
         }
 
         /// <summary>

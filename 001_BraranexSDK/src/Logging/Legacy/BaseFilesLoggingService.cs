@@ -522,8 +522,8 @@ namespace Braranex.SDK.Logging.Legacy {
         public void Flush(bool flushAll) {
             // The flag keeps a timer flush and a size- or date-triggered flush from draining the
             // queue at the same time. The second caller simply returns and leaves its logs for the
-            // next flush.
-            if (this.flushInProgress || this.logsCache.Count == 0) return;
+            // next flush. Without the queue, logs are already on file and only the switch is checked.
+            if (this.flushInProgress || (this.logsCache.Count == 0 && !this._Settings.DoNotUseQueue)) return;
 
             this.flushInProgress = true;
             try {
