@@ -67,12 +67,15 @@ namespace Braranex.SDK.Tests
             }
         }
 
-        [Fact]
-        public void SizeRollingArchivesToIndexedNames()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SizeRollingArchivesToIndexedNames(bool doNotUseQueue)
         {
             using (var dir = new TempDirectory())
             {
                 var settings = Settings(dir);
+                settings.DoNotUseQueue = doNotUseQueue;
                 settings.MaximumFileSize = "20b";
                 var service = new PlainFilesLoggingService(settings);
                 foreach (var msg in new[] { "0123456789", "abcdefghij", "ABCDEFGHIJ", "klmnopqrst", "last" })
@@ -83,24 +86,6 @@ namespace Braranex.SDK.Tests
 
                 Assert.Equal(new[] { "HEADER", "0123456789", "abcdefghij" }, Lines(dir, "log^1.log"));
                 Assert.Equal(new[] { "HEADER", "ABCDEFGHIJ", "klmnopqrst" }, Lines(dir, "log^2.log"));
-                Assert.Equal(new[] { "HEADER", "last" }, Lines(dir, "log.log"));
-            }
-        }
-
-        [Fact]
-        public void SizeRollingArchivesWithoutTheQueue()
-        {
-            using (var dir = new TempDirectory())
-            {
-                var settings = Settings(dir);
-                settings.DoNotUseQueue = true;
-                settings.MaximumFileSize = "20b";
-                var service = new PlainFilesLoggingService(settings);
-                service.AppendInfo("0123456789");
-                service.AppendInfo("abcdefghij");
-                service.AppendInfo("last");
-
-                Assert.Equal(new[] { "HEADER", "0123456789", "abcdefghij" }, Lines(dir, "log^1.log"));
                 Assert.Equal(new[] { "HEADER", "last" }, Lines(dir, "log.log"));
             }
         }
