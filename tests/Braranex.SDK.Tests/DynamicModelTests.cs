@@ -80,6 +80,7 @@ namespace Braranex.SDK.Tests
             var byExpression = new GetSetInvoker<Node>(node, () => node.Parent);
             Assert.Equal("Parent", byExpression.PropertyName);
             Assert.Same(node.Parent, byExpression.GetMethod.Invoke(node, null));
+            Assert.Equal("Age", new GetSetInvoker<Customer>(customer, () => customer.Age).PropertyName);
             Assert.Null(new GetSetInvoker(customer, "Label").SetMethod);
 
             Assert.Throws<ArgumentNullException>(() => new GetSetInvoker(customer, "Missing"));

@@ -49,10 +49,11 @@ namespace Braranex.SDK.Tests
                 appender.Settings.WriteContext = false;
                 appender.PersistLog(new LogItem(LogTypes.Info, "a;b \"c\"", null));
                 appender.PersistLog(new LogItem(LogTypes.Info, "line1\r\nline2", null));
+                appender.PersistLog(new LogItem(LogTypes.Info, "say \"hi\"", null));
                 appender.Settings.ReplacementStringWhenEqualToFieldsSeparator = ",";
                 appender.PersistLog(new LogItem(LogTypes.Info, "a;b", null));
 
-                Assert.Equal("[MESSAGE]\n\"a;b \"\"c\"\"\"\n\"line1\nline2\"\na,b\n",
+                Assert.Equal("[MESSAGE]\n\"a;b \"\"c\"\"\"\n\"line1\nline2\"\n\"say \"\"hi\"\"\"\na,b\n",
                     File.ReadAllText(Path.Combine(dir.Path, "app.csv")).Replace("\r\n", "\n"));
             }
         }

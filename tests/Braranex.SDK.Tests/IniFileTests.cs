@@ -68,14 +68,17 @@ namespace Braranex.SDK.Tests
         {
             using (var dir = new TempDirectory())
             {
-                var ini = Load(dir, false, "[Main]", "Port=80");
+                var ini = Load(dir, false, "[Main]", "Port=80", "Host=h");
                 ini.SetValue("Main", "Port", "8080");
+                ini.SetValue("Main", "Conn", "a=1;b=2");
                 ini.SetValue("Extra", "On", "yes");
                 ini.SetValue("Global", "g");
                 ini.Save();
 
                 var again = new IniFile(ini.IniFilePath, new IniFile.IniFileInitializationSettings());
                 Assert.Equal("8080", again.GetValue("Main", "Port", null));
+                Assert.Equal("h", again.GetValue("Main", "Host", null));
+                Assert.Equal("a=1;b=2", again.GetValue("Main", "Conn", null));
                 Assert.Equal("yes", again.GetValue("Extra", "On", null));
                 Assert.Equal("g", again.GetValue("Global", null));
             }

@@ -150,12 +150,13 @@ namespace Braranex.SDK.Tests
         public void StylesSheetsMergerMergesSharedKeysAddsNewOnesAndJoinsErrors()
         {
             var first = new CssSerializationService().DeserializeFragment(".a { color: red } .b { width: }");
-            var second = new CssSerializationService().DeserializeFragment(".a { color: blue; width: 1px } #n { color: green } p { x }");
+            var second = new CssSerializationService().DeserializeFragment(".a { color: blue; width: 1px } #n { color: green } p { x } div .a { color: red }");
 
             var merged = CssHelpers.StylesSheetsMerger(first, second);
             Assert.Equal("red", merged.ClassSelectors["a"].Color.Name);
             Assert.Equal("1px", Size(merged.ClassSelectors["a"].Width));
             Assert.Same(second.IdSelectors["n"], merged.IdSelectors["n"]);
+            Assert.Same(second.InsideSelectors["div .a"], merged.InsideSelectors["div .a"]);
             Assert.Equal(2, merged.CssSerializationErrors.Length);
         }
 

@@ -451,7 +451,7 @@ namespace Braranex.SDK.Abal
                 // gives job_0003.pdf in the same directory.
                 name = 
                     CommonsUtils.PathsUtils.CombineWinPath(_fi.Directory.FullName,
-                        string.Format("{0}_000{1}.pdf", _name, documentIndex.ToString()));
+                        string.Format("{0}_{1}.pdf", _name, documentIndex.ToString("0000")));
             }
             return name;
         }
@@ -645,7 +645,7 @@ namespace Braranex.SDK.Abal
                 documentInfo.LayoutType = StxDocumentLayoutTypes.Other;
             }
 
-            documentInfo.SetRawData(xmlDocumentTags);
+            documentInfo.SetRawData(rawData);
             mail.Sender = mailSender;
             // Title and subject are joined when both are present. For example, "Invoice" and
             // "Order 12" give "Invoice - Order 12"; otherwise whichever is present is used.

@@ -221,9 +221,12 @@ namespace Braranex.SDK.Configuration
                                 
                                 string str6;
                                 // Unless inline comments are ignored, the value ends at the first
-                                // ';' after '='. For "a = b ; c" the value is "b". startIndex is
-                                // reused for that position.
-                                if (((startIndex = lines[i].IndexOf(';', num2 + 1)) != -1) && !this.settings.IgnoreInlineComments)
+                                // ';' after '=' that follows a white space. For "a = b ; c" the
+                                // value is "b", for "a = b;c" it is "b;c". startIndex is reused for
+                                // that position.
+                                startIndex = num2;
+                                while ((startIndex = lines[i].IndexOf(';', startIndex + 1)) != -1 && !char.IsWhiteSpace(lines[i], startIndex - 1)) { }
+                                if ((startIndex != -1) && !this.settings.IgnoreInlineComments)
                                 {
                                     str6 = lines[i].Substring(num2 + 1, startIndex - (num2 + 1)).Trim();
                                    
@@ -258,6 +261,11 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         public void Save()
         {
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
+
             StringBuilder sb = new StringBuilder();
 
 
@@ -286,6 +294,12 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         public void SetValue(string section, string key, string value)
         {
+            // The file is loaded first, so Save keeps the entries already on disk.
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
+
             if (!this.Sections.ContainsKey(section))
             {
                 this.AddSection(section);
@@ -306,6 +320,11 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         public void SetValue(string key, string value)
         {
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
+
             this.Keys[key] = value;
         }
 

@@ -110,9 +110,8 @@ namespace Braranex.SDK.Logging
         }
 
         /// <summary>
-        /// Returns false only when the level is switched off or an exception escapes. A write that
-        /// fails on every file still returns true. A level not listed in the switch is never
-        /// filtered out.
+        /// Returns false when the level is switched off, a write fails on every file or an exception
+        /// escapes. A level not listed in the switch is never filtered out.
         /// </summary>
         public Boolean PersistLog(ILogItem logInfo)
         {
@@ -186,12 +185,13 @@ namespace Braranex.SDK.Logging
                     {
                         if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, maximumOfThreads), logMsg))
                         {
+                            logChanneled = true;
                             break;
                         }
                     }
                 }
 
-                return true;
+                return logChanneled;
             }
             catch (Exception)
             {
@@ -601,7 +601,7 @@ namespace Braranex.SDK.Logging
             }
 
             //Message treatment
-            String msg = log.Message;
+            String msg = log.Message.NotNull();
             
             // replacment when the message contains equals characters
             if (Settings.ReplacementStringWhenEqualToFieldsSeparator != null)
@@ -613,9 +613,9 @@ namespace Braranex.SDK.Logging
             // returns: Double the quote and involve the text with
             msg = msg.Replace("\"", "\"\"");
             // Quoting follows the common CSV rule: quotes are doubled, and a message holding a
-            // separator or a line break is wrapped in quotes. CR is removed, and LF stays inside
-            // the quoted field.
-            if ((msg.IndexOf(';') >= 0) || (msg.IndexOf("\r") >= 0) || (msg.IndexOf("\n") >= 0))
+            // separator, a quote or a line break is wrapped in quotes. CR is removed, and LF stays
+            // inside the quoted field.
+            if ((msg.IndexOf(';') >= 0) || (msg.IndexOf('"') >= 0) || (msg.IndexOf("\r") >= 0) || (msg.IndexOf("\n") >= 0))
             {
                 msg = msg.Replace("\r", "");
                 msg = String.Format("\"{0}\"", msg.Trim());

@@ -156,9 +156,12 @@ namespace Braranex.SDK.Logging
             {
                 _logger.Source = source;
                 _logger.WriteEntry(message, type, eventID, category, rawData);
-                // The source is added on every successful write, so the list can hold duplicates;
-                // each entry is deleted again in Dispose.
-                _eventSourceLoaded.Add(source);
+                // The source is listed once after its first successful write and deleted again in
+                // Dispose.
+                if (!_eventSourceLoaded.Contains(source))
+                {
+                    _eventSourceLoaded.Add(source);
+                }
             }
             else
             {

@@ -107,8 +107,8 @@ namespace Braranex.SDK.Logging
         }
 
         /// <summary>
-        /// Returns false only when the level is off or an exception escapes. A write that fails on
-        /// every file still returns true.
+        /// Returns false when the level is off, a write fails on every file or an exception
+        /// escapes.
         /// </summary>
         public Boolean PersistLog(ILogItem logInfo)
         {
@@ -180,12 +180,13 @@ namespace Braranex.SDK.Logging
                     {
                         if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, maximumOfThreads), logMsg))
                         {
+                            logChanneled = true;
                             break;
                         }
                     }
                 }
 
-                return true;
+                return logChanneled;
             }
             catch (Exception)
             {
@@ -574,7 +575,7 @@ namespace Braranex.SDK.Logging
             }
             else
             {
-                msg = log.Message;
+                msg = log.Message.NotNull();
             }
 
             // A multi-line message keeps its first line on the row. Later lines are trimmed and
@@ -583,7 +584,7 @@ namespace Braranex.SDK.Logging
             if ((msg.IndexOf("\r") >= 0) || (msg.IndexOf("\n") >= 0))
             {
                 String[] msgParts = msg.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                sb.AppendLine(msgParts[0].Replace("\r", "").Trim());
+                sb.AppendLine(msgParts.Length > 0 ? msgParts[0].Replace("\r", "").Trim() : String.Empty);
                 for (int i = 1; i <= msgParts.GetUpperBound(0); i++)
                 {
                     msgParts[i] = msgParts[i].Replace("\r", "").Trim();

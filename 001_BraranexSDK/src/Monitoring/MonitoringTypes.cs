@@ -74,7 +74,7 @@ namespace Braranex.SDK.Monitoring
         [XmlEnum("Alert")]
         Alert = -20,
         [XmlEnum("Error")]
-        Error = -20
+        Error = -30
     }
 
     /// <summary>

@@ -114,13 +114,14 @@ namespace Braranex.SDK.SystemInformations
 
             // No output buffer is given because the outcome is read from dwStatus, not from
             // returned data.
-            XcvData(hMonitor, "AddPort", mem, num, out outData, 0, out cbOut, out dwStatus);
+            bool called = XcvData(hMonitor, "AddPort", mem, num, out outData, 0, out cbOut, out dwStatus);
 
             ClosePrinter(hMonitor);
             Marshal.FreeHGlobal(mem);
 
-            // dwStatus carries the monitor's Win32 error code; only zero counts as success.
-            return ((uint)dwStatus == 0x00);
+            // dwStatus carries the monitor's Win32 error code; only a call that succeeds with zero
+            // counts as success.
+            return called && ((uint)dwStatus == 0x00);
 
         }
 
@@ -151,12 +152,12 @@ namespace Braranex.SDK.SystemInformations
             IntPtr outData;
             uint cbOut, dwStatus;
 
-            XcvData(hMonitor, "DeletePort", mem, num, out outData, 0, out cbOut, out dwStatus);
+            bool called = XcvData(hMonitor, "DeletePort", mem, num, out outData, 0, out cbOut, out dwStatus);
 
             ClosePrinter(hMonitor);
             Marshal.FreeHGlobal(mem);
 
-            return ((uint)dwStatus == 0x00);
+            return called && ((uint)dwStatus == 0x00);
 
 
         }

@@ -266,13 +266,13 @@ namespace Braranex.SDK.Tracing
                 {
                     if (WriteTraceOnFile(GetTraceFilePath(trace, fileIndex), content))
                     {
+                        result = true;
                         break;
                     }
                 }
             }
-            // The return value is always true, even when every attempt failed, so callers cannot
-            // detect a lost trace from it.
-            return true;
+            // False when every attempt failed and the trace is lost.
+            return result;
         }
 
 

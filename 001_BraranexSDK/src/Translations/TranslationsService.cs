@@ -143,12 +143,13 @@ namespace Braranex.SDK.Translations
             try
             {
                 // The language is switched before the source is checked, so an unavailable source
-                // still changes ActiveLanguage.
+                // still changes ActiveLanguage and empties the cache of the previous language.
                 _translationsAvailability = TranslationsAvailabilities.OnLoading;
                 _activeLanguage = languageCode;
 
                 if (_dataSource.CheckDataSourceAvailability() == false)
                 {
+                    _translations = new ConcurrentDictionary<string, string>();
                     _translationsAvailability = TranslationsAvailabilities.NotAvailables;
                     return;
                 }
@@ -164,6 +165,7 @@ namespace Braranex.SDK.Translations
             catch (Exception e)
             {
                 _logs.AppendError("Servizio traduzione - caricamento traduzioni, errore imprevisto durante la procedura", e);
+                _translations = new ConcurrentDictionary<string, string>();
                 _translationsAvailability = TranslationsAvailabilities.NotAvailables;
                 return;
             }

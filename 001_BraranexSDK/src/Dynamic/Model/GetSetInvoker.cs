@@ -117,12 +117,13 @@ namespace Braranex.SDK.Dynamic.Model
         /// </summary>
         /// <param name="classToReference">Classe di riferimento</param>
         /// <param name="propertyExpression">Espressione di riferimento rella proprietà della classe di riferimento</param>
-        public GetSetInvoker(T classToReference, Expression<Func<T>> propertyExpression)
+        public GetSetInvoker(T classToReference, Expression<Func<object>> propertyExpression)
         {
 
             if (propertyExpression == null) { throw new ArgumentNullException("propertyExpression"); }
             
-            MemberExpression memberExpression = propertyExpression.Body as MemberExpression;
+            // A value-type property comes boxed, wrapped in a conversion to object.
+            MemberExpression memberExpression = propertyExpression.Body as MemberExpression ?? (propertyExpression.Body as UnaryExpression)?.Operand as MemberExpression;
             
             if (memberExpression == null) { throw new ArgumentException("Invalid argument", "propertyExpression"); }
 

@@ -95,6 +95,7 @@ namespace Braranex.SDK.Logging.Legacy {
         protected bool isDisposing;
         protected BaseFilesLoggingServiceSettings _Settings;
         protected bool flushInProgress = false;
+        private readonly object flushLock = new object();
         protected bool archivingInProgress = false;
         protected System.Timers.Timer FlushTimer;
         protected DirectoryInfo logFilesDirectory;
@@ -520,12 +521,15 @@ namespace Braranex.SDK.Logging.Legacy {
         // -------------------- FLUSH/CLEANING METHODS ----------------------------
 
         public void Flush(bool flushAll) {
-            // The flag keeps a timer flush and a size- or date-triggered flush from draining the
-            // queue at the same time. The second caller simply returns and leaves its logs for the
-            // next flush. Without the queue, logs are already on file and only the switch is checked.
-            if (this.flushInProgress || (this.logsCache.Count == 0 && !this._Settings.DoNotUseQueue)) return;
+            // The flag, tested and set under a lock, keeps a timer flush and a size- or
+            // date-triggered flush from draining the queue at the same time. The second caller
+            // simply returns and leaves its logs for the next flush. Without the queue, logs are
+            // already on file and only the switch is checked; so does a full flush of an empty queue.
+            lock (this.flushLock) {
+                if (this.flushInProgress || (this.logsCache.Count == 0 && !flushAll && !this._Settings.DoNotUseQueue)) return;
 
-            this.flushInProgress = true;
+                this.flushInProgress = true;
+            }
             try {
                 // flush queue
                 int dequeueCount = 0;
@@ -602,7 +606,9 @@ namespace Braranex.SDK.Logging.Legacy {
 
                     logFiles = logFilesDirectory.GetFiles(extendedPattern, SearchOption.TopDirectoryOnly);
                 } else {
-                    logFiles = new FileInfo[] { this.currentFile };
+                    // The current file is read again from disk, so its length is fresh and a file
+                    // that was never written is skipped.
+                    logFiles = logFilesDirectory.GetFiles(this.currentFile.Name, SearchOption.TopDirectoryOnly);
                 }
 
                 foreach (FileInfo logFile in logFiles) {
@@ -789,6 +795,12 @@ namespace Braranex.SDK.Logging.Legacy {
             string formattedLog = this.GenerateLog(log);
             log.LogStringRepresentation = formattedLog;
 
+            // manage switch to a new file when the log has a different file name from the current one (for date rotational style logware)
+            // before the log is written, so the first log of a new period opens the new file
+            if (!GetFilePath().IsEqual(this.currentFile.FullName, StringComparison.CurrentCultureIgnoreCase)) {
+                this.Flush(true);
+            }
+
             // Switch between quick and archived log service
             if (this._Settings.DoNotUseQueue) {
                 // write the log on file
@@ -802,15 +814,9 @@ namespace Braranex.SDK.Logging.Legacy {
 
             // manage switch to a new log if the current exceees the size limit
             if (this.currentFileSize >= this._Settings.MaximumFileSizeInBytes) {
-                // Reaching the limit forces a full flush, and that flush archives the file. The
-                // return skips the date check, because the flush has already checked for a switch.
+                // Reaching the limit forces a full flush, and that flush archives the file.
                 this.Flush(true);
                 return;
-            }
-
-            // manage switch to a new file when the log has a different file name from the current one (for date rotational style logware)
-            if (!GetFilePath().IsEqual(this.currentFile.FullName, StringComparison.CurrentCultureIgnoreCase)) {
-                this.Flush(true);
             }
         }
 

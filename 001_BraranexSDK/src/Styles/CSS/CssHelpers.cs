@@ -199,6 +199,15 @@ namespace Braranex.SDK.Styles.CSS
 
                 }
             }
+            foreach (KeyValuePair<string, CssSelector> item in styleSheetToMerge.InsideSelectors)
+            {
+                if (!sourceStyleSheet.InsideSelectors.ContainsKey(item.Key))
+                    sourceStyleSheet.InsideSelectors.Add(item.Key, item.Value);
+                else
+                {
+                    sourceStyleSheet.InsideSelectors[item.Key] = sourceStyleSheet.InsideSelectors[item.Key].MergeStyle(item.Value);
+                }
+            }
 
             // The errors of both sheets are joined with Union, so an exception object listed in
             // both appears once.

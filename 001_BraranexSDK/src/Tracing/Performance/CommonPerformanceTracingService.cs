@@ -117,13 +117,13 @@ namespace Braranex.SDK.Tracing.Performance
             if (_data.ContainsKey(key))
             {
                 IActivityPerformanceInfo info;
-                // The key can disappear between the check and the read; in that case info stays
+                // The key can disappear between the check and the removal; in that case info stays
                 // null and null is returned.
-                _data.TryGetValue(key, out info);
+                _data.TryRemove(key, out info);
                 if (info != null)
                 {
-                    // The activity stays in the dictionary after it is stopped. Stopping it again
-                    // overwrites its stop time and enqueues the same object a second time.
+                    // The activity leaves the dictionary when it is stopped, so stopping it again
+                    // returns null.
                     info.StopTime = stopTime;
                     _queue.Enqueue(info);
                 }
