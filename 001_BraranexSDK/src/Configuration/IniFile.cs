@@ -98,10 +98,7 @@ namespace Braranex.SDK.Configuration
 
             // The file is loaded lazily on first read. After a failed load the next read tries
             // again.
-            if (_LoadingInProgress == false && _Loaded == false)
-            {
-                Load();
-            }
+            LoadIfNotLoaded();
 
             if (!Sections.ContainsKey(section)) { return defaultValue; }
 
@@ -129,10 +126,7 @@ namespace Braranex.SDK.Configuration
         public string GetValue(string key, string defaultValue)
         {
 
-            if (_LoadingInProgress == false && _Loaded == false)
-            {
-                Load();
-            }
+            LoadIfNotLoaded();
 
             if (this.Keys.ContainsKey(key))
             {
@@ -140,6 +134,17 @@ namespace Braranex.SDK.Configuration
             }
 
             return defaultValue;
+        }
+
+        /// <summary>
+        /// Loads the file on first use. After a failed load the next use tries again.
+        /// </summary>
+        private void LoadIfNotLoaded()
+        {
+            if (_LoadingInProgress == false && _Loaded == false)
+            {
+                Load();
+            }
         }
 
         private bool KeyExists(string key)
@@ -261,10 +266,7 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         public void Save()
         {
-            if (_LoadingInProgress == false && _Loaded == false)
-            {
-                Load();
-            }
+            LoadIfNotLoaded();
 
             StringBuilder sb = new StringBuilder();
 
@@ -295,10 +297,7 @@ namespace Braranex.SDK.Configuration
         public void SetValue(string section, string key, string value)
         {
             // The file is loaded first, so Save keeps the entries already on disk.
-            if (_LoadingInProgress == false && _Loaded == false)
-            {
-                Load();
-            }
+            LoadIfNotLoaded();
 
             if (!this.Sections.ContainsKey(section))
             {
@@ -320,10 +319,7 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         public void SetValue(string key, string value)
         {
-            if (_LoadingInProgress == false && _Loaded == false)
-            {
-                Load();
-            }
+            LoadIfNotLoaded();
 
             this.Keys[key] = value;
         }

@@ -816,7 +816,6 @@ namespace Braranex.SDK.Logging.Legacy {
             if (this.currentFileSize >= this._Settings.MaximumFileSizeInBytes) {
                 // Reaching the limit forces a full flush, and that flush archives the file.
                 this.Flush(true);
-                return;
             }
         }
 
