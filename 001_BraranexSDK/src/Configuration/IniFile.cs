@@ -102,14 +102,14 @@ namespace Braranex.SDK.Configuration
 
             if (!Sections.ContainsKey(section)) { return defaultValue; }
 
-            var kkk = Sections[section];
+            var sectionKeys = Sections[section];
 
 
-            if (kkk != null)
+            if (sectionKeys != null)
             {
-                if (kkk.ContainsKey(key))
+                if (sectionKeys.ContainsKey(key))
                 {
-                    return kkk[key];
+                    return sectionKeys[key];
                 }
                 else
                 {
@@ -157,9 +157,9 @@ namespace Braranex.SDK.Configuration
         /// </summary>
         private bool KeyExists(string section, string key)
         {
-            var kkk = this.Sections[section];
+            var sectionKeys = this.Sections[section];
 
-            return (kkk != null) && kkk.ContainsKey(key);
+            return (sectionKeys != null) && sectionKeys.ContainsKey(key);
         }
 
         private void Parse(string[] lines)
@@ -173,7 +173,7 @@ namespace Braranex.SDK.Configuration
             {
                 if (lines[i] != null && lines[i].Trim().Length != 0)
                 {
-                    int num2;
+                    int delimiterIndex;
 
                     int startIndex = 0;
                     while ((lines[i].Length > startIndex) && char.IsWhiteSpace(lines[i], startIndex))
@@ -187,13 +187,13 @@ namespace Braranex.SDK.Configuration
                         {
                             // A header without ']' throws. A repeated header reopens the same
                             // section, so its keys are merged.
-                            num2 = lines[i].IndexOf(']', startIndex);
-                            if (num2 == -1)
+                            delimiterIndex = lines[i].IndexOf(']', startIndex);
+                            if (delimiterIndex == -1)
                             {
                                 throw new InvalidInputException();
                             }
 
-                            string key = lines[i].Substring(startIndex + 1, num2 - startIndex - 1).Trim();
+                            string key = lines[i].Substring(startIndex + 1, delimiterIndex - startIndex - 1).Trim();
                             if (!this.Sections.ContainsKey(key))
                             {
                                 this.AddSection(key);
@@ -205,11 +205,11 @@ namespace Braranex.SDK.Configuration
                             // throws.
                             do
                             {
-                                num2++;
+                                delimiterIndex++;
                             }
-                            while ((lines[i].Length > num2) && char.IsWhiteSpace(lines[i], num2));
+                            while ((lines[i].Length > delimiterIndex) && char.IsWhiteSpace(lines[i], delimiterIndex));
 
-                            if ((lines[i].Length > num2) && (lines[i][num2] != ';'))
+                            if ((lines[i].Length > delimiterIndex) && (lines[i][delimiterIndex] != ';'))
                             {
                                 throw new InvalidInputException();
                             }
@@ -218,27 +218,27 @@ namespace Braranex.SDK.Configuration
                         {
                             // Lines without '=' are silently ignored. The key is the trimmed text
                             // before the first '='.
-                            num2 = lines[i].IndexOf('=', startIndex);
-                            if (num2 != -1)
+                            delimiterIndex = lines[i].IndexOf('=', startIndex);
+                            if (delimiterIndex != -1)
                             {
-                                string str5 = lines[i].Substring(startIndex, num2 - startIndex).Trim();
+                                string key = lines[i].Substring(startIndex, delimiterIndex - startIndex).Trim();
 
                                 
-                                string str6;
+                                string value;
                                 // Unless inline comments are ignored, the value ends at the first
                                 // ';' after '=' that follows a white space. For "a = b ; c" the
                                 // value is "b", for "a = b;c" it is "b;c". startIndex is reused for
                                 // that position.
-                                startIndex = num2;
+                                startIndex = delimiterIndex;
                                 while ((startIndex = lines[i].IndexOf(';', startIndex + 1)) != -1 && !char.IsWhiteSpace(lines[i], startIndex - 1)) { }
                                 if ((startIndex != -1) && !this.settings.IgnoreInlineComments)
                                 {
-                                    str6 = lines[i].Substring(num2 + 1, startIndex - (num2 + 1)).Trim();
+                                    value = lines[i].Substring(delimiterIndex + 1, startIndex - (delimiterIndex + 1)).Trim();
                                    
                                 }
                                 else
                                 {
-                                    str6 = lines[i].Substring(num2 + 1).Trim();
+                                    value = lines[i].Substring(delimiterIndex + 1).Trim();
                                     
                                 }
 
@@ -246,11 +246,11 @@ namespace Braranex.SDK.Configuration
                                 // key keeps the last value.
                                 if (currentSection != null)
                                 {
-                                    currentSection[str5] = str6;
+                                    currentSection[key] = value;
                                 }
                                 else
                                 {
-                                    this.Keys[str5] = str6;
+                                    this.Keys[key] = value;
                                 }
                             }
                         }
@@ -271,18 +271,18 @@ namespace Braranex.SDK.Configuration
             StringBuilder sb = new StringBuilder();
 
 
-            foreach (KeyValuePair<string, string> Key in this.Keys)
-                sb.AppendFormat("{0}={1}", Key.Key, Key.Value).AppendLine();
+            foreach (KeyValuePair<string, string> entry in this.Keys)
+                sb.AppendFormat("{0}={1}", entry.Key, entry.Value).AppendLine();
 
-            foreach (KeyValuePair<string, Dictionary<string, string>> Section in this.Sections)
+            foreach (KeyValuePair<string, Dictionary<string, string>> section in this.Sections)
             {
                 if (sb.Length > 0)
                     sb.AppendLine();
 
-                sb.AppendFormat("[{0}]", Section.Key).AppendLine();
+                sb.AppendFormat("[{0}]", section.Key).AppendLine();
 
-                foreach (KeyValuePair<string, string> Key in Section.Value)
-                    sb.AppendFormat("{0}={1}", Key.Key, Key.Value).AppendLine();
+                foreach (KeyValuePair<string, string> entry in section.Value)
+                    sb.AppendFormat("{0}={1}", entry.Key, entry.Value).AppendLine();
             }
 
             // The old file is deleted before writing. If the write fails, the settings on disk are
@@ -304,11 +304,11 @@ namespace Braranex.SDK.Configuration
                 this.AddSection(section);
             }
 
-            Dictionary<string, string> kkk = this.Sections[section];
+            Dictionary<string, string> sectionKeys = this.Sections[section];
 
-            if (kkk != null)
+            if (sectionKeys != null)
             {
-                kkk[key] = value;
+                sectionKeys[key] = value;
             }
 
 
@@ -326,12 +326,7 @@ namespace Braranex.SDK.Configuration
 
         private void AddSection(string section)
         {
-            Dictionary<string, string> kkk;
-
-            kkk = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
-
-
-            this.Sections[section] = kkk;
+            this.Sections[section] = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
         }
 
         public class InvalidInputException : Exception
