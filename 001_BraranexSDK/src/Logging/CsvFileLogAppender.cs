@@ -60,15 +60,13 @@ namespace Braranex.SDK.Logging
         public static CsvFileLogAppender GetNew(String baseLogsDirectoryPath, String formattedFileName)
         {
             CsvFileLogAppenderSettings newSettings = CsvFileLogAppenderSettings.GetNew(baseLogsDirectoryPath, formattedFileName);
-            CsvFileLogAppender newAppender = new CsvFileLogAppender(newSettings);
-            return newAppender;
+            return new CsvFileLogAppender(newSettings);
         }
 
         public static CsvFileLogAppender GetNew(String baseLogsDirectoryPath, String logFormattedSubFolderPath, String formattedFileName)
         {
             CsvFileLogAppenderSettings newSettings = CsvFileLogAppenderSettings.GetNew(baseLogsDirectoryPath, logFormattedSubFolderPath, formattedFileName);
-            CsvFileLogAppender newAppender = new CsvFileLogAppender(newSettings);
-            return newAppender;
+            return new CsvFileLogAppender(newSettings);
         }
 
         public static CsvFileLogAppender GetNew(CsvFileLogAppenderSettings settings)
@@ -181,9 +179,9 @@ namespace Braranex.SDK.Logging
                     // After three failures, tries the side files "name~1" to "name~100" in turn
                     // and stops at the first that accepts the row. The path is recomputed each
                     // time, so each side file also rolls over by size.
-                    for (int maximumOfThreads = 1; maximumOfThreads <= 100; maximumOfThreads++)
+                    for (int fileIndex = 1; fileIndex <= 100; fileIndex++)
                     {
-                        if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, maximumOfThreads), logMsg))
+                        if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, fileIndex), logMsg))
                         {
                             logChanneled = true;
                             break;
@@ -249,7 +247,6 @@ namespace Braranex.SDK.Logging
                 Boolean isNew = !File.Exists(filePath);
                 using (FileStream logFileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
                 {
-                    StreamReader streamReader = new StreamReader(logFileStream);
                     // Moves to the end so the new text is appended instead of overwriting the
                     // start of the file.
                     logFileStream.Seek(0, SeekOrigin.End);
@@ -610,7 +607,6 @@ namespace Braranex.SDK.Logging
                 // quotes. A null replacement keeps them and relies on quoting.
                 msg = msg.Replace(";", Settings.ReplacementStringWhenEqualToFieldsSeparator);
             }
-            // returns: Double the quote and involve the text with
             msg = msg.Replace("\"", "\"\"");
             // Quoting follows the common CSV rule: quotes are doubled, and a message holding a
             // separator, a quote or a line break is wrapped in quotes. CR is removed, and LF stays

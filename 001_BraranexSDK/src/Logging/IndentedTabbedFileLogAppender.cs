@@ -59,15 +59,13 @@ namespace Braranex.SDK.Logging
         public static IndentedTabbedFileLogAppender GetNew(String baseLogsDirectoryPath, String formattedFileName)
         {
             IndentedTabbedFileLogAppenderSettings newSettings = IndentedTabbedFileLogAppenderSettings.GetNew(baseLogsDirectoryPath, formattedFileName);
-            IndentedTabbedFileLogAppender newAppender = new IndentedTabbedFileLogAppender(newSettings);
-            return newAppender;
+            return new IndentedTabbedFileLogAppender(newSettings);
         }
 
         public static IndentedTabbedFileLogAppender GetNew(String baseLogsDirectoryPath, String logFormattedSubFolderPath, String formattedFileName)
         {
             IndentedTabbedFileLogAppenderSettings newSettings = IndentedTabbedFileLogAppenderSettings.GetNew(baseLogsDirectoryPath, logFormattedSubFolderPath, formattedFileName);
-            IndentedTabbedFileLogAppender newAppender = new IndentedTabbedFileLogAppender(newSettings);
-            return newAppender;
+            return new IndentedTabbedFileLogAppender(newSettings);
         }
 
         public static IndentedTabbedFileLogAppender GetNew(IndentedTabbedFileLogAppenderSettings settings)
@@ -176,9 +174,9 @@ namespace Braranex.SDK.Logging
                 {
                     // After that, the first of "name~1" to "name~100" that accepts the entry is
                     // used. Each side file still rolls over by size.
-                    for (int maximumOfThreads = 1; maximumOfThreads <= 100; maximumOfThreads++)
+                    for (int fileIndex = 1; fileIndex <= 100; fileIndex++)
                     {
-                        if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, maximumOfThreads), logMsg))
+                        if (this.WriteLogOnFile(this.GetLogFilePath(logInfo, fileIndex), logMsg))
                         {
                             logChanneled = true;
                             break;
@@ -237,7 +235,6 @@ namespace Braranex.SDK.Logging
                 Boolean isNew = !File.Exists(filePath);
                 using (FileStream logFileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
                 {
-                    StreamReader streamReader = new StreamReader(logFileStream);
                     // Appends at the end of the file instead of writing over its start.
                     logFileStream.Seek(0, SeekOrigin.End);
 

@@ -497,15 +497,15 @@ namespace Braranex.SDK.Logging.Legacy {
                     bytes = FileSize;
                     break;
                 case FileSizeFormats.Kb:
-                    bytes = (ulong)FileSize * 1024;
+                    bytes = FileSize * 1024;
                     break;
                 case FileSizeFormats.Mb:
                     // The powers of 1024 are computed as double and cast back, so Mb multiplies by
                     // 1048576 and Gb by 1073741824.
-                    bytes = (ulong)FileSize * (ulong)Math.Pow(1024, 2);
+                    bytes = FileSize * (ulong)Math.Pow(1024, 2);
                     break;
                 case FileSizeFormats.Gb:
-                    bytes = (ulong)FileSize * (ulong)Math.Pow(1024, 3);
+                    bytes = FileSize * (ulong)Math.Pow(1024, 3);
                     break;
                 default:
                     throw new Exception("Unsupported file size format");
