@@ -132,8 +132,7 @@ namespace Braranex.SDK.Tracing
             raisedException = null;
             try
             {
-                var result = new XmlFilesTracingAppender(settings);
-                return result;
+                return new XmlFilesTracingAppender(settings);
             }
             catch (Exception ex)
             {
@@ -350,7 +349,6 @@ namespace Braranex.SDK.Tracing
                 // **************************************************
                 using (FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
                 {
-                    StreamReader reader = new StreamReader(fs);
                     // Writing starts at the end of the file, so each trace is appended after the
                     // existing content.
                     fs.Seek(0, SeekOrigin.End);
@@ -471,11 +469,11 @@ namespace Braranex.SDK.Tracing
                 case FileSizeFormats.Kb:
                     // Units are powers of 1024, e.g. 2 Kb = 2048 bytes. The multiplication is
                     // unchecked, so a very large count silently wraps around.
-                    return (UInt64)(FileSize * 1024);
+                    return FileSize * 1024;
                 case FileSizeFormats.Mb:
-                    return (UInt64)(FileSize * (ulong)System.Math.Pow(1024, 2));
+                    return FileSize * (ulong)System.Math.Pow(1024, 2);
                 case FileSizeFormats.Gb:
-                    return (UInt64)(FileSize * (ulong)System.Math.Pow(1024, 3));
+                    return FileSize * (ulong)System.Math.Pow(1024, 3);
                 default:
                     throw new Exception("Unsupported file size format");
             }
@@ -507,11 +505,11 @@ namespace Braranex.SDK.Tracing
                 // Placeholders have the form "<BLOCK_ID>", "<BLOCK_DATE|fmt>" or
                 // "<TRACE_DATE|fmt>". Each distinct block is resolved once and then replaced
                 // everywhere it occurs.
-                var frames = _Settings.TraceFilesSubDirectoriesPath.AllIndexesOf('<', true);
+                var markerStartIndexes = _Settings.TraceFilesSubDirectoriesPath.AllIndexesOf('<', true);
 
-                foreach (var v in frames)
+                foreach (var markerStartIndex in markerStartIndexes)
                 {
-                    var block = workingSubDirsPath.MiddlePart(v + 1, workingSubDirsPath.IndexOf('>', v) - 1).Trim();
+                    var block = workingSubDirsPath.MiddlePart(markerStartIndex + 1, workingSubDirsPath.IndexOf('>', markerStartIndex) - 1).Trim();
                     if ((block.Equals(MARKER__ROOT_BLOCK, StringComparison.CurrentCultureIgnoreCase)) &&
                         (!contentToBeReplaced.ContainsKey(block)))
                     {
@@ -588,11 +586,11 @@ namespace Braranex.SDK.Tracing
                 var contentToBeReplaced = new Dictionary<string, string>();
                 var workingFileBlockPath = _Settings.TraceFileName;
                 var resultingFileBlockPath = _Settings.TraceFileName;
-                var frames = _Settings.TraceFileName.AllIndexesOf('<', true);
+                var markerStartIndexes = _Settings.TraceFileName.AllIndexesOf('<', true);
 
-                foreach (var v in frames)
+                foreach (var markerStartIndex in markerStartIndexes)
                 {
-                    var block = workingFileBlockPath.MiddlePart(v + 1, workingFileBlockPath.IndexOf('>', v) - 1).Trim();
+                    var block = workingFileBlockPath.MiddlePart(markerStartIndex + 1, workingFileBlockPath.IndexOf('>', markerStartIndex) - 1).Trim();
                     if ((block.Equals(MARKER__ROOT_BLOCK, StringComparison.CurrentCultureIgnoreCase)) &&
                         (!contentToBeReplaced.ContainsKey(block)))
                     {
@@ -694,10 +692,10 @@ namespace Braranex.SDK.Tracing
             if (trace.ContextData != null) tag.Add(new XElement("ContextData", trace.ContextData));
             if (trace.Message != null) tag.Add(new XElement("Message", trace.Message));
 
-            var dayElapsed = trace.GetElapsedTimeFromTraceGroupCreation();
+            var groupElapsed = trace.GetElapsedTimeFromTraceGroupCreation();
             var traceElapsed = trace.GetElapsedTimeFromTraceSourceCreation();
             var elapsedTag = new XElement("Elapsed");
-            if (dayElapsed.HasValue) elapsedTag.Add(new XAttribute("FromGroupCreation", dayElapsed.ToString()));
+            if (groupElapsed.HasValue) elapsedTag.Add(new XAttribute("FromGroupCreation", groupElapsed.ToString()));
             if (traceElapsed.HasValue) elapsedTag.Add(new XAttribute("FromSourceCreation", traceElapsed.ToString()));
             // The Elapsed element is omitted entirely when neither duration is known.
             if (elapsedTag.Attributes().Count() > 0) tag.Add(elapsedTag);

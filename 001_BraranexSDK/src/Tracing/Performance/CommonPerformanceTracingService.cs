@@ -88,7 +88,7 @@ namespace Braranex.SDK.Tracing.Performance
             if (_data.ContainsKey(key))
             {
                 IActivityPerformanceInfo removedInfo;
-                var result = _data.TryRemove(key, out removedInfo);
+                _data.TryRemove(key, out removedInfo);
             }
             // The contains-then-remove-then-add sequence is not atomic: if two threads start the
             // same key at once, TryAdd can fail and one start is silently lost.
@@ -113,7 +113,6 @@ namespace Braranex.SDK.Tracing.Performance
         /// <returns></returns>
         public virtual IActivityPerformanceInfo StopActivity(string key, DateTime customStopTime)
         {
-            DateTime stopTime = customStopTime;
             if (_data.ContainsKey(key))
             {
                 IActivityPerformanceInfo info;
@@ -124,7 +123,7 @@ namespace Braranex.SDK.Tracing.Performance
                 {
                     // The activity leaves the dictionary when it is stopped, so stopping it again
                     // returns null.
-                    info.StopTime = stopTime;
+                    info.StopTime = customStopTime;
                     _queue.Enqueue(info);
                 }
                 return info;
