@@ -136,13 +136,13 @@ namespace Braranex.SDK.Dynamic.Model
 
             // Without fixed descriptors, every key becomes an untyped descriptor, so a key added
             // by the indexer shows up on the next call.
-            System.Collections.Generic.List<DynamicEntityPropertyDescriptor> pr = new List<DynamicEntityPropertyDescriptor>();
+            List<DynamicEntityPropertyDescriptor> descriptors = new List<DynamicEntityPropertyDescriptor>();
             foreach (var item in this._values.Keys)
             {
-                pr.Add(new DynamicEntityPropertyDescriptor(item));
+                descriptors.Add(new DynamicEntityPropertyDescriptor(item));
             }
 
-            return new System.ComponentModel.PropertyDescriptorCollection(pr.ToArray());
+            return new System.ComponentModel.PropertyDescriptorCollection(descriptors.ToArray());
         }
 
         public System.ComponentModel.PropertyDescriptorCollection GetProperties()

@@ -68,10 +68,8 @@ namespace Braranex.SDK.Styles.CSS
             // by the element's runtime type name without namespace. They are chained in that order
             // through MergeStyle, and the result finally goes through InheritStyleFrom with the
             // inheritable style. Any step with no match contributes null.
-            CssSelector resultSelector = null;
-            CssSelector selectorByIdClass = null;
+            CssSelector selectorByClass = null;
             CssSelector selectorByIdComponent = null;
-            CssSelector selectorByIdElement = null;
             CssSelector selectorByTypeClass = null;
             CssSelector inlineStyle = null;
 
@@ -93,17 +91,17 @@ namespace Braranex.SDK.Styles.CSS
 
                     // Trim strips other whitespace at the edges, such as a tab, so "\tbtn" matches
                     // "btn". Class names absent from the sheet are skipped.
-                    string itm = item.Trim();
+                    string className = item.Trim();
                     // Verify if the class have a linked selector in CSS
-                    if (referenceStyleSheet.ClassSelectors.ContainsKey(itm))
+                    if (referenceStyleSheet.ClassSelectors.ContainsKey(className))
                     {
                         // The first matching class is taken as is; each later one calls MergeStyle
                         // with the accumulated result, so reordering class names changes which
                         // selector the merge is called on.
-                        if (selectorByIdClass == null)
-                            selectorByIdClass = referenceStyleSheet.ClassSelectors[itm];
+                        if (selectorByClass == null)
+                            selectorByClass = referenceStyleSheet.ClassSelectors[className];
                         else
-                            selectorByIdClass = referenceStyleSheet.ClassSelectors[itm].MergeStyle(selectorByIdClass);
+                            selectorByClass = referenceStyleSheet.ClassSelectors[className].MergeStyle(selectorByClass);
 
                     }
                 }
@@ -113,13 +111,11 @@ namespace Braranex.SDK.Styles.CSS
             if (referenceStyleSheet.TypeSelectors.ContainsKey(element.Value.GetType().Name))
                 selectorByTypeClass = referenceStyleSheet.TypeSelectors[element.Value.GetType().Name];
             // Mergio gli stili recuperati
-            resultSelector = inlineStyle.MergeStyle(
+            return inlineStyle.MergeStyle(
                                 selectorByIdComponent).MergeStyle(
-                                selectorByIdClass).MergeStyle(
+                                selectorByClass).MergeStyle(
                                 selectorByTypeClass)
                                 .InheritStyleFrom(inheritableStyle);
-
-            return resultSelector;
 
         }
 
@@ -137,8 +133,7 @@ namespace Braranex.SDK.Styles.CSS
                 CssSerializationService service = new CssSerializationService();
                 // The inline text is parsed as a class selector under the fixed name
                 // "[InlineStyle]".
-                CssSelector inlineselSelector = service.GetSelectorFromRaw<CssSelector>(SelectorTypes.ClassSelector, @"[InlineStyle]", element.Style);
-                return inlineselSelector;
+                return service.GetSelectorFromRaw<CssSelector>(SelectorTypes.ClassSelector, @"[InlineStyle]", element.Style);
             }
 
             return null;
