@@ -429,7 +429,7 @@ namespace Braranex.SDK.Abal
             string name;
             // The file name must contain a dot, otherwise LastIndexOf returns -1 and Substring
             // throws.
-            string _name = Name.Substring(0, Name.LastIndexOf('.'));
+            string nameWithoutExtension = Name.Substring(0, Name.LastIndexOf('.'));
             if (totalDocuments == 1)
             {
                 // With a single document, a given @OUTPUTFILE path is used as is; otherwise
@@ -442,7 +442,7 @@ namespace Braranex.SDK.Abal
                 {
                     name = 
                         CommonsUtils.PathsUtils.CombineWinPath(_fi.Directory.FullName,
-                            string.Format("{0}.pdf", _name));
+                            string.Format("{0}.pdf", nameWithoutExtension));
                 }
             }
             else
@@ -451,7 +451,7 @@ namespace Braranex.SDK.Abal
                 // gives job_0003.pdf in the same directory.
                 name = 
                     CommonsUtils.PathsUtils.CombineWinPath(_fi.Directory.FullName,
-                        string.Format("{0}_{1}.pdf", _name, documentIndex.ToString("0000")));
+                        string.Format("{0}_{1}.pdf", nameWithoutExtension, documentIndex.ToString("0000")));
             }
             return name;
         }
@@ -619,10 +619,10 @@ namespace Braranex.SDK.Abal
                 }
                 else if (line.StartsWith("@RIGA=", StringComparison.OrdinalIgnoreCase))
                 {
-                    string rigaeds = line.Substring(6);
+                    string rigaText = line.Substring(6);
                     // A @RIGA line whose first character code is below 32 marks the document as
                     // mixed.
-                    if (rigaeds.Length > 0 && rigaeds[0].Asc() < 32)
+                    if (rigaText.Length > 0 && rigaText[0].Asc() < 32)
                     {
                         isHighQuality = true;
                     }

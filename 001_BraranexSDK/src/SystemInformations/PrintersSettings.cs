@@ -104,8 +104,8 @@ namespace Braranex.SDK.SystemInformations
                 portName += "\0";
             // Byte count of the UTF-16 buffer, terminator included: "LPT9:" becomes 6 characters,
             // so 12 bytes.
-            uint num = (uint)(portName.Length * 2);
-            IntPtr mem = Marshal.AllocHGlobal((int)num);
+            uint bufferSize = (uint)(portName.Length * 2);
+            IntPtr mem = Marshal.AllocHGlobal((int)bufferSize);
             // Copies each char as two bytes, which is why the size above is Length * 2.
             Marshal.Copy(portName.ToCharArray(), 0, mem, portName.Length);
 
@@ -114,14 +114,14 @@ namespace Braranex.SDK.SystemInformations
 
             // No output buffer is given because the outcome is read from dwStatus, not from
             // returned data.
-            bool called = XcvData(hMonitor, "AddPort", mem, num, out outData, 0, out cbOut, out dwStatus);
+            bool called = XcvData(hMonitor, "AddPort", mem, bufferSize, out outData, 0, out cbOut, out dwStatus);
 
             ClosePrinter(hMonitor);
             Marshal.FreeHGlobal(mem);
 
             // dwStatus carries the monitor's Win32 error code; only a call that succeeds with zero
             // counts as success.
-            return called && ((uint)dwStatus == 0x00);
+            return called && (dwStatus == 0x00);
 
         }
 
@@ -145,19 +145,19 @@ namespace Braranex.SDK.SystemInformations
 
             if (!portName.EndsWith("\0"))
                 portName += "\0";
-            uint num = (uint)(portName.Length * 2);
-            IntPtr mem = Marshal.AllocHGlobal((int)num);
+            uint bufferSize = (uint)(portName.Length * 2);
+            IntPtr mem = Marshal.AllocHGlobal((int)bufferSize);
             Marshal.Copy(portName.ToCharArray(), 0, mem, portName.Length);
 
             IntPtr outData;
             uint cbOut, dwStatus;
 
-            bool called = XcvData(hMonitor, "DeletePort", mem, num, out outData, 0, out cbOut, out dwStatus);
+            bool called = XcvData(hMonitor, "DeletePort", mem, bufferSize, out outData, 0, out cbOut, out dwStatus);
 
             ClosePrinter(hMonitor);
             Marshal.FreeHGlobal(mem);
 
-            return called && ((uint)dwStatus == 0x00);
+            return called && (dwStatus == 0x00);
 
 
         }
@@ -198,14 +198,14 @@ namespace Braranex.SDK.SystemInformations
             ManagementClass printerClass = new ManagementClass(scope, path, new ObjectGetOptions());
             // The new instance exists only locally until Put below writes it to WMI, so all
             // properties must be set first.
-            ManagementObject printer1 = printerClass.CreateInstance();
-            printer1.Properties["Name"].Value = printer.Name;
-            printer1.Properties["DeviceID"].Value = printer.DeviceID;
-            printer1.Properties["DriverName"].Value = printer.DriverName;
-            printer1.Properties["PortName"].Value = printer.PortName;
-            printer1.Properties["Network"].Value = printer.Network;
-            printer1.Properties["Shared"].Value = printer.Shared;
-            printer1.Put();
+            ManagementObject newPrinter = printerClass.CreateInstance();
+            newPrinter.Properties["Name"].Value = printer.Name;
+            newPrinter.Properties["DeviceID"].Value = printer.DeviceID;
+            newPrinter.Properties["DriverName"].Value = printer.DriverName;
+            newPrinter.Properties["PortName"].Value = printer.PortName;
+            newPrinter.Properties["Network"].Value = printer.Network;
+            newPrinter.Properties["Shared"].Value = printer.Shared;
+            newPrinter.Put();
         }
 
         public static bool DeletePrinter(string printerName)
@@ -316,20 +316,20 @@ namespace Braranex.SDK.SystemInformations
             // With no match an empty PrinterInfo is returned, never null.
             PrinterInfo pInfo = new PrinterInfo();
             bool val = false;
-            foreach (ManagementObject pp in moReturn)
+            foreach (ManagementObject printerObject in moReturn)
             {
                 // Missing WMI values become empty strings.
-                pInfo.Name = (pp["Name"] ?? string.Empty).ToString();
-                pInfo.PortName = (pp["PortName"] ?? string.Empty).ToString();
-                pInfo.DriverName = (pp["DriverName"] ?? string.Empty).ToString();
-                pInfo.DeviceID = (pp["DeviceID"] ?? string.Empty).ToString();
+                pInfo.Name = (printerObject["Name"] ?? string.Empty).ToString();
+                pInfo.PortName = (printerObject["PortName"] ?? string.Empty).ToString();
+                pInfo.DriverName = (printerObject["DriverName"] ?? string.Empty).ToString();
+                pInfo.DeviceID = (printerObject["DeviceID"] ?? string.Empty).ToString();
                 // Network is set only when the value parses as a boolean; otherwise it keeps its
                 // initial value.
-                if(bool.TryParse((pp["Network"] ?? string.Empty).ToString(), out val))
+                if(bool.TryParse((printerObject["Network"] ?? string.Empty).ToString(), out val))
                     pInfo.Network = val;
                 // Shared is likewise left unset when it does not parse; either way only the first
                 // match is read.
-                if (!bool.TryParse((pp["Shared"] ?? string.Empty).ToString(), out val))
+                if (!bool.TryParse((printerObject["Shared"] ?? string.Empty).ToString(), out val))
                     break;
                 pInfo.Shared = val;
                 break;

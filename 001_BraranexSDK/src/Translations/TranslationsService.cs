@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using Braranex.SDK.Logging;
 using Braranex.SDK;
 
@@ -138,8 +137,6 @@ namespace Braranex.SDK.Translations
         /// <param name="languageCode">Lingua alla quale vengono impostate le traduzioni</param>
         protected void LoadTranslations(string languageCode)
         {
-            Stopwatch sw = Stopwatch.StartNew();
-
             try
             {
                 // The language is switched before the source is checked, so an unavailable source
@@ -168,11 +165,6 @@ namespace Braranex.SDK.Translations
                 _translations = new ConcurrentDictionary<string, string>();
                 _translationsAvailability = TranslationsAvailabilities.NotAvailables;
                 return;
-            }
-            finally
-            {
-                // The elapsed time is measured but never used.
-                sw.Stop();
             }
 
 
@@ -248,11 +240,11 @@ namespace Braranex.SDK.Translations
                 // used.
                 if (this._translations.ContainsKey(key))
                 {
-                    var ssChack = string.Empty;
-                    this._translations.TryGetValue(key, out ssChack);
-                    if (ssChack.IsEmpty() == false)
+                    var translation = string.Empty;
+                    this._translations.TryGetValue(key, out translation);
+                    if (translation.IsEmpty() == false)
                     {
-                        retVal = ssChack;
+                        retVal = translation;
                     }
                     
 
