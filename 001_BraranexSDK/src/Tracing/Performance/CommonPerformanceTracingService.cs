@@ -113,22 +113,15 @@ namespace Braranex.SDK.Tracing.Performance
         /// <returns></returns>
         public virtual IActivityPerformanceInfo StopActivity(string key, DateTime customStopTime)
         {
-            if (_data.ContainsKey(key))
+            IActivityPerformanceInfo info;
+            // An unknown key leaves info null, so null is returned. The activity leaves the
+            // dictionary when it is stopped, so stopping it again returns null.
+            if (_data.TryRemove(key, out info))
             {
-                IActivityPerformanceInfo info;
-                // The key can disappear between the check and the removal; in that case info stays
-                // null and null is returned.
-                _data.TryRemove(key, out info);
-                if (info != null)
-                {
-                    // The activity leaves the dictionary when it is stopped, so stopping it again
-                    // returns null.
-                    info.StopTime = customStopTime;
-                    _queue.Enqueue(info);
-                }
-                return info;
+                info.StopTime = customStopTime;
+                _queue.Enqueue(info);
             }
-            return null;
+            return info;
         }
 
         /// <summary>
